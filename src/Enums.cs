@@ -119,4 +119,9 @@ public class Enums
         EVENT_WINPLAYER2,
 
     }
+
+    public enum StateTypes
+    {
+        TYPE_ON = 1,
+    }
 }

@@ -191,7 +191,7 @@ public class GameScene : MonoBehaviour
             }
 
             // ルール50手
-            if( SextonWay.moveStone.nType != (int)Enums.StoneType.STONE_PAWN
+            if( SextonWay.moveStone.nType != (int)Enums.Stone.PAWN
                 && !SextonWay.dieStone.IsStone() )
             {
                 // The counter goes up only for a move that is neither a pawn move nor a capture;
@@ -215,7 +215,7 @@ public class GameScene : MonoBehaviour
         IsGameEnd( youLowStone, comLowStone );
 
         // AI番の場合、最善の手を探します。
-        if (GetCurPlayer().PlayerType == ((int)Enums.PlayerTypes.TYPE_ROBOT))
+        if (GetCurPlayer().PlayerType == ((int)Enums.GameType.AI))
         {
             // Lets the computer move at once if the saved game stopped on its turn.
             gameTree.GetBestMove();
@@ -256,7 +256,7 @@ public class GameScene : MonoBehaviour
 
             // 集計処理
             GetCurPlayer().AddOwnStone( promotionStone.nType );
-            GetCurPlayer().ReduceOwnStone( (int)Enums.StoneType.STONE_PAWN );
+            GetCurPlayer().ReduceOwnStone( (int)Enums.Stone.PAWN );
         }
 
         board.SetLastMove( moveWay.nSrcRow, moveWay.nDesRow, moveWay.nDesCols );
@@ -269,7 +269,7 @@ public class GameScene : MonoBehaviour
 
 
         // ルール50手
-        if( moveWay.moveStone.nType != (int)Enums.StoneType.STONE_PAWN
+        if( moveWay.moveStone.nType != (int)Enums.Stone.PAWN
                 && !moveWay.dieStone.IsStone() )
         {
             nRule50Cnt++;
@@ -288,21 +288,21 @@ public class GameScene : MonoBehaviour
     public virtual void Arrive( MoveWay moveWay )
     {
         // 石をプロモーションする場合
-        if( moveWay.nType == (int)Enums.MoveType.MOVE_PROMOTION )
+        if( moveWay.nType == (int)Enums.Way.PROMOTION )
         {
             // プレイヤーの場合、選択ポップアップを表示
-            if( GetCurPlayer().PlayerType == (int)Enums.PlayerTypes.TYPE_PLAYER )
+            if( GetCurPlayer().PlayerType == (int)Enums.GameType.USER )
             {
                 viewPromotion.AddView( moveWay );
                 return;
             }
             else
             {
-                board.PromotionStone(moveWay, moveWay.nDesRow, moveWay.nDesCols, (int)Enums.StoneType.STONE_QUEEN );
+                board.PromotionStone(moveWay, moveWay.nDesRow, moveWay.nDesCols, (int)Enums.Stone.QUEEN );
 
                 Player player = GetCurPlayer();
-                player.AddOwnStone( (int)Enums.StoneType.STONE_QUEEN );
-                player.ReduceOwnStone( (int)Enums.StoneType.STONE_PAWN );
+                player.AddOwnStone( (int)Enums.Stone.QUEEN );
+                player.ReduceOwnStone( (int)Enums.Stone.PAWN );
             }
         }
 
@@ -357,7 +357,7 @@ public class GameScene : MonoBehaviour
 
 
         // ルール50手
-        if( moveWay.moveStone.nType != (int)Enums.StoneType.STONE_PAWN
+        if( moveWay.moveStone.nType != (int)Enums.Stone.PAWN
             && !moveWay.dieStone.IsStone() )
         {
             // This decrement reverses a non-pawn, non-capture step. A reset to 0 cannot be
@@ -374,8 +374,8 @@ public class GameScene : MonoBehaviour
         if( stone.nType > 0 )
         {
             Stone promotionStone = board.GetStone( moveWay.nSrcRow, moveWay.nSrcCols );
-            promotionStone.SetStoneState( (int)Enums.StoneType.STONE_PAWN, promotionStone.nColor, promotionStone.bYour, promotionStone.nStoneIdx );
-            GetCurPlayer().AddOwnStone( (int)Enums.StoneType.STONE_PAWN );
+            promotionStone.SetStoneState( (int)Enums.Stone.PAWN, promotionStone.nColor, promotionStone.bYour, promotionStone.nStoneIdx );
+            GetCurPlayer().AddOwnStone( (int)Enums.Stone.PAWN );
             GetCurPlayer().ReduceOwnStone( stone.nType );
         }
 
@@ -410,7 +410,7 @@ public class GameScene : MonoBehaviour
 
 
         // ルール50手
-        if( moveWay.moveStone.nType != (int)Enums.StoneType.STONE_PAWN
+        if( moveWay.moveStone.nType != (int)Enums.Stone.PAWN
             && !moveWay.dieStone.IsStone() )
         {
             nRule50Cnt++;
@@ -434,7 +434,7 @@ public class GameScene : MonoBehaviour
         NextTurn();
 
         // AI番の場合、最善の手を探します。
-        if( GetCurPlayer().PlayerType == (int)Enums.PlayerTypes.TYPE_ROBOT )
+        if( GetCurPlayer().PlayerType == (int)Enums.GameType.AI )
         {
             gameTree.GetBestMove();
         }
@@ -460,7 +460,7 @@ public class GameScene : MonoBehaviour
             Player player = GetCurPlayer();
             // In a single game the side to move when the restart happens decides who starts the
             // next game: a human on turn gives the computer the first move.
-            if ( player.PlayerType == (int)Enums.PlayerTypes.TYPE_PLAYER )
+            if ( player.PlayerType == (int)Enums.GameType.USER )
             {
                 playerList[0].Init( 1, 0 );
                 playerList[1].Init( 0, 1 );
@@ -486,7 +486,7 @@ public class GameScene : MonoBehaviour
         nGameTurn = GetFirstTurn();
 
         // AI番の場合、最善の手を探します。
-        if (GetCurPlayer().PlayerType == (int)Enums.PlayerTypes.TYPE_ROBOT)
+        if (GetCurPlayer().PlayerType == (int)Enums.GameType.AI)
         {
             gameTree.GetBestMove();
         }
@@ -530,10 +530,10 @@ public class GameScene : MonoBehaviour
     protected bool IsGameEnd( bool youLowStone, bool comLowStone )
     {
         // チェック状態
-        if( board.IsCheck( GetWaitPlayer().PlayerType == (int)Enums.PlayerTypes.TYPE_PLAYER ) )
+        if( board.IsCheck( GetWaitPlayer() == playerList[1] ) )
         {
             // 可能な手が無い : チェックメイト
-            if( board.IsMate( GetWaitPlayer().PlayerType == (int)Enums.PlayerTypes.TYPE_PLAYER ) )
+            if( board.IsMate( GetWaitPlayer() == playerList[1] ) )
             {
                 viewCheckMate.AddView( Enums.EventResult.EVENT_CHECK_MATE );
                 return true;
@@ -546,7 +546,7 @@ public class GameScene : MonoBehaviour
         }
 
         // ステイルメイト
-        else if( board.IsMate( GetWaitPlayer().PlayerType == (int)Enums.PlayerTypes.TYPE_PLAYER ) )
+        else if( board.IsMate( GetWaitPlayer() == playerList[1] ) )
         {
             viewResult.AddView( Enums.EventResult.EVENT_STALEMATE );
             return true;
@@ -648,7 +648,7 @@ public class GameScene : MonoBehaviour
         // 集計処理
         Player player = GetCurPlayer();
         player.AddOwnStone( type );
-        player.ReduceOwnStone( (int)Enums.StoneType.STONE_PAWN );
+        player.ReduceOwnStone( (int)Enums.Stone.PAWN );
 
         // ターン終了処理
         EndTurn( moveWay );
@@ -665,7 +665,7 @@ public class GameScene : MonoBehaviour
                 NextTurn();
 
                 // AI番の場合、最善の手を探します。
-                if( GetCurPlayer().PlayerType == (int)Enums.PlayerTypes.TYPE_ROBOT )
+                if( GetCurPlayer().PlayerType == (int)Enums.GameType.AI )
                 {
                     gameTree.GetBestMove();
                 }
@@ -679,7 +679,7 @@ public class GameScene : MonoBehaviour
                 Player player = GetCurPlayer();
                 if( dataManager.gameType == 0 )
                 {
-                    if( player.PlayerType == (int)Enums.PlayerTypes.TYPE_PLAYER )
+                    if( player.PlayerType == (int)Enums.GameType.USER )
                     {
                         viewResult.AddView( Enums.EventResult.EVENT_WIN );
                     }
@@ -692,7 +692,7 @@ public class GameScene : MonoBehaviour
                 {
                     // Compares StoneColor with a player-type constant to pick which player label
                     // wins in a two-player game.
-                    if(player.StoneColor == (int)Enums.PlayerTypes.TYPE_PLAYER)
+                    if(player.StoneColor == (int)Enums.GameType.USER)
                     {
                         viewResult.AddView( Enums.EventResult.EVENT_WINPLAYER1 );
                     }

@@ -142,7 +142,7 @@ public class GiboScene : GameScene
     public override void Arrive( MoveWay moveWay )
     {
         // 石をプロモーションする場合
-        if( moveWay.nType == (int)Enums.MoveType.MOVE_PROMOTION )
+        if( moveWay.nType == (int)Enums.Way.PROMOTION )
         {
             // Replay applies the recorded promotion type rather than asking the user or defaulting
             // to a queen.
@@ -151,7 +151,7 @@ public class GiboScene : GameScene
             // 集計
             Player player = GetCurPlayer();
             player.AddOwnStone( moveWay.promotionStone.nType );
-            player.ReduceOwnStone( (int)Enums.StoneType.STONE_PAWN );
+            player.ReduceOwnStone( (int)Enums.Stone.PAWN );
         }
 
 
@@ -167,7 +167,7 @@ public class GiboScene : GameScene
 
 
         // ルール50手
-        if( moveWay.moveStone.nType != (int)Enums.StoneType.STONE_PAWN
+        if( moveWay.moveStone.nType != (int)Enums.Stone.PAWN
                 && !moveWay.dieStone.IsStone() )
         {
             nRule50Cnt++;
@@ -205,7 +205,7 @@ public class GiboScene : GameScene
 
 
         // ルール50手
-        if( moveWay.moveStone.nType != (int)Enums.StoneType.STONE_PAWN
+        if( moveWay.moveStone.nType != (int)Enums.Stone.PAWN
             && !moveWay.dieStone.IsStone() )
         {
             nRule50Cnt--;
@@ -217,8 +217,8 @@ public class GiboScene : GameScene
         if( stone.nType > 0 )
         {
             Stone promotionStone = board.GetStone( moveWay.nSrcRow, moveWay.nSrcCols );
-            promotionStone.SetStoneState( (int)Enums.StoneType.STONE_PAWN, promotionStone.nColor, promotionStone.bYour, promotionStone.nStoneIdx );
-            GetCurPlayer().AddOwnStone( (int)Enums.StoneType.STONE_PAWN );
+            promotionStone.SetStoneState( (int)Enums.Stone.PAWN, promotionStone.nColor, promotionStone.bYour, promotionStone.nStoneIdx );
+            GetCurPlayer().AddOwnStone( (int)Enums.Stone.PAWN );
             GetCurPlayer().ReduceOwnStone( stone.nType );
         }
 
@@ -285,7 +285,7 @@ public class GiboScene : GameScene
                 {
                     if( dataManager.gameType == 0 )
                     {
-                        if( player.PlayerType == (int)Enums.PlayerTypes.TYPE_PLAYER )
+                        if( player.PlayerType == (int)Enums.GameType.USER )
                         {
                             viewResult.AddView( Enums.EventResult.EVENT_WIN );
                         }
@@ -296,7 +296,7 @@ public class GiboScene : GameScene
                     }
                     else
                     {
-                        if(player.StoneColor == (int)Enums.PlayerTypes.TYPE_PLAYER)
+                        if(player.StoneColor == (int)Enums.GameType.USER)
                         {
                             viewResult.AddView( Enums.EventResult.EVENT_WINPLAYER1 );
                         }

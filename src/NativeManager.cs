@@ -68,6 +68,8 @@ public class NativeManager : Singleton<NativeManager>
 
 	public void RemoveAD()
 	{
+		ViewActivity.SharedViewActivity.AddView ();
+		activity.Call ( "removeAD", string.Empty );
 	}
 
 	/// <summary>

@@ -63,6 +63,7 @@ public abstract class Singleton<T> : MonoBehaviour where T : MonoBehaviour {
 
                 return _instance;
             }
+            return _instance;
         }
     }
 

@@ -19,6 +19,7 @@ namespace I2.Loc
             int index = all.IndexOf(LocalizationManager.CurrentLanguage);
             if (index < 0) index = 0;
             else index = ( index + 1 )% all.Count ;
+            LocalizationManager.CurrentLanguage = all[index];
 
             Invoke("test", 3f);
         }

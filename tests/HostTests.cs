@@ -1,0 +1,17 @@
+using Xunit;
+
+public class HostTests
+{
+	[Fact]
+	public void StartReachesTheMainMenuWithTheBundledSettings()
+	{
+		using (Driver d = new Driver())
+		{
+			Assert.Contains("=== MainMenuScene", d.Screen);
+			Assert.Contains("Buttons: Play, TwoPlay, Record, Rank, Setting, RemoveAD", d.Screen);
+			Assert.Contains("top banner shown", d.Screen);
+			GameDataManager data = GameDataManager.Instance;
+			Assert.Equal(new[] { 1, 0, 0, 0 }, new[] { data.gameSound, data.gameLevel, data.gameBoard, data.gameStone });
+		}
+	}
+}
