@@ -320,6 +320,7 @@ public class Board : MonoBehaviour {
 		case 3:		
 			{
 				SetStone(stoneSrc, des_row, des_col);
+				ClearStone(src_row, src_col);
 
 
                 vir.casRow = src_row;

@@ -127,7 +127,7 @@ public class GameTree : MonoBehaviour
 			for (int i = 0; i < cnt; i++)
 			{
 				Way way = rootWays.GetWay(i);
-				MakeWay(way, vir);
+				board.MakeMove(way, vir);
 				int score = -Search(depth - 1, 1, true, -SCORE_INF, -alpha);
 				board.UnMakeMove(way, vir);
 				if (bStop)
@@ -189,7 +189,7 @@ public class GameTree : MonoBehaviour
 					continue;
 			}
 
-			MakeWay(way, vir);
+			board.MakeMove(way, vir);
 			if (board.IsCheck(bYour))
 			{
 				board.UnMakeMove(way, vir);
@@ -222,19 +222,6 @@ public class GameTree : MonoBehaviour
 		}
 
 		return best;
-	}
-
-	/// <summary>
-	/// Board.MakeMove with one change: when castling, MakeMove leaves a copy of the king on its
-	/// start square as well, which would score that side a second king and count attacks on that
-	/// square as check. The copy is taken off here; Board.UnMakeMove puts the king back on its
-	/// start square either way, so the board still ends as it began.
-	/// </summary>
-	private void MakeWay(Way way, VirtualVal vir)
-	{
-		board.MakeMove(way, vir);
-		if (way.nType == (int)Enums.Way.CASTLING_R || way.nType == (int)Enums.Way.CASTLING_L)
-			board.ClearStone(way.nSrcRow, way.nSrcCols);
 	}
 
 	/// <summary>
