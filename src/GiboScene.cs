@@ -306,6 +306,7 @@ public class GiboScene : GameScene
                         }
                     }
                 }
+                NextTurn();
                 break;
         }
     }

@@ -30,6 +30,8 @@ public sealed class Driver : IDisposable
 			Check(Host.Command(command));
 			Assert.DoesNotContain("(no button", Screen);
 			Assert.DoesNotContain("(nothing to tap", Screen);
+			Assert.DoesNotContain("(a popup covers", Screen);
+			Assert.DoesNotContain("(there is no board", Screen);
 		}
 		return Screen;
 	}
