@@ -57,11 +57,11 @@ public class GameHost
 		while (Engine.Busy && Engine.Time < limit && !Engine.QuitRequested);
 	}
 
+	/// <summary>Lets the seconds of game time pass, busy or not.</summary>
 	public void Wait(double seconds)
 	{
-		double until = Engine.Time + seconds;
+		double until = Engine.Time + seconds - 1e-6;
 		while (Engine.Time < until && !Engine.QuitRequested) Engine.Tick();
-		RunUntilIdle();
 	}
 
 	/// <summary>One typed command: a button's name, a square (a1-h8), esc, or wait N.</summary>

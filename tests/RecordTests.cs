@@ -71,8 +71,8 @@ public class RecordTests
 		}
 	}
 
-	/// <summary>Fails today: after the mate GiboScene keeps the mater on turn, so Prev hands the turn
-	/// to the wrong side and the replayed mate is no longer seen.</summary>
+	/// <summary>After a replayed mate the turn must pass on, or Prev hands it to the wrong side and the
+	/// mate is no longer seen when it is replayed again.</summary>
 	[Fact]
 	public void ReplayShowsTheMateAgainAfterSteppingBack()
 	{
