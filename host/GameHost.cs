@@ -124,8 +124,12 @@ public class GameHost
 
 	string TapButton(string name)
 	{
+		Dictionary<string, UIButton> buttons = TappableButtons();
 		UIButton button;
-		if (!TappableButtons().TryGetValue(name, out button))
+		if (!buttons.TryGetValue(name, out button))
+			foreach (UIButton b in buttons.Values)
+				if (b.transform.parent != null && b.transform.parent.name + "/" + b.name == name) button = b;
+		if (button == null)
 			return "(no button " + name + " can be tapped now)\n";
 		button.gameObject.SendMessage("OnClick", SendMessageOptions.DontRequireReceiver);
 		RunUntilIdle();

@@ -31,7 +31,7 @@ public class RecordTests
 			Assert.Matches("Popup RecordMenu: 1/100; itemRecord1: " + item + "\n", d.Screen);
 			d.Do("Close", "Record");
 			Assert.Matches("Popup RecordMenu: 1/100; itemRecord0: " + item + "\n", d.Screen);
-			Assert.Single(Directory.GetFiles(d.DataDir, "gibo*").Where(f => Path.GetFileName(f) != "gibo"));
+			Assert.Single(Directory.GetFiles(d.DataDir, "gibo*"), f => Path.GetFileName(f) != "gibo");
 			Assert.Equal(2, GameDataManager.Instance.gameWinCount);
 		}
 	}
