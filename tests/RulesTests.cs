@@ -205,6 +205,41 @@ public class RulesTests
 		}
 	}
 
+	[Fact]
+	public void ComputerPromotesToAQueenOnItsTurnWithoutThePopup()
+	{
+		using (Driver d = new Driver())
+		{
+			d.Do("Play");
+			Board board = d.Find<Board>();
+			Place(board, "Ke1 Ph2 pb2 ke8");
+			board.viewStoneZone.ClearZone();
+			board.viewStoneZone.InitStoneSprite();
+			d.Host.RunUntilIdle();
+			d.Do("h2", "h3");
+			Assert.Equal(". q . . K . . .", d.Row(1));
+			Assert.DoesNotContain("ViewPromotion", d.Screen);
+			Assert.Contains("sound promotion", d.Screen);
+		}
+	}
+
+	[Fact]
+	public void StalemateEndsTheGameInADraw()
+	{
+		using (Driver d = new Driver())
+		{
+			d.Do("TwoPlay");
+			Board board = d.Find<Board>();
+			Place(board, "Kc7 Qb5 ka8");
+			board.viewStoneZone.ClearZone();
+			board.viewStoneZone.InitStoneSprite();
+			d.Host.RunUntilIdle();
+			d.Do("b5", "b6");
+			Assert.DoesNotContain("ViewCheck", d.Screen);
+			Assert.Contains("Popup ViewResult: title result_draw; The Game is Draw.", d.Screen);
+		}
+	}
+
 	static string Gibo(List<MoveWay> list)
 	{
 		string s = "";
