@@ -70,12 +70,10 @@ public class Scenes
 	/// <summary>A button that carries an MUIButton index and passes it to the handler.</summary>
 	static UIButton IndexButton(string name, GameObject parent, MonoBehaviour target, string method, int index)
 	{
-		GameObject go = Obj(name, parent);
-		Add<UISprite>(go);
-		MUIButton mui = Add<MUIButton>(go);
+		UIButton button = Button(name, parent, target, method);
+		MUIButton mui = Add<MUIButton>(button.gameObject);
 		mui.index = index.ToString();
-		UIButton button = Add<UIButton>(go);
-		button.onClick.Add(new EventDelegate(target, method) { parameters = new[] { new EventDelegate.Parameter(mui) } });
+		button.onClick[0].parameters = new[] { new EventDelegate.Parameter(mui) };
 		return button;
 	}
 

@@ -29,6 +29,15 @@ public class RulesTests
 		}
 	}
 
+	/// <summary>Places the stones and lays the board's sprites out again to match.</summary>
+	static void Show(Driver d, Board b, string stones)
+	{
+		Place(b, stones);
+		b.viewStoneZone.ClearZone();
+		b.viewStoneZone.InitStoneSprite();
+		d.Host.RunUntilIdle();
+	}
+
 	static string Model(Board b)
 	{
 		string s = "";
@@ -176,10 +185,7 @@ public class RulesTests
 			Board board = d.Find<Board>();
 			GameTree tree = d.Find<GameTree>();
 			// The pawn d6 could take the queen too, but is pinned by the rook d1.
-			Place(board, "Ka1 Rd1 Qe5 kd8 pd6 ng6");
-			board.viewStoneZone.ClearZone();
-			board.viewStoneZone.InitStoneSprite();
-			d.Host.RunUntilIdle();
+			Show(d, board, "Ka1 Rd1 Qe5 kd8 pd6 ng6");
 			string before = Model(board);
 			Way way = tree.SearchBestWay();
 			Assert.Equal(before, Model(board));
@@ -211,11 +217,7 @@ public class RulesTests
 		using (Driver d = new Driver())
 		{
 			d.Do("Play");
-			Board board = d.Find<Board>();
-			Place(board, "Ke1 Ph2 pb2 ke8");
-			board.viewStoneZone.ClearZone();
-			board.viewStoneZone.InitStoneSprite();
-			d.Host.RunUntilIdle();
+			Show(d, d.Find<Board>(), "Ke1 Ph2 pb2 ke8");
 			d.Do("h2", "h3");
 			Assert.Equal(". q . . K . . .", d.Row(1));
 			Assert.DoesNotContain("ViewPromotion", d.Screen);
@@ -229,11 +231,7 @@ public class RulesTests
 		using (Driver d = new Driver())
 		{
 			d.Do("TwoPlay");
-			Board board = d.Find<Board>();
-			Place(board, "Kc7 Qb5 ka8");
-			board.viewStoneZone.ClearZone();
-			board.viewStoneZone.InitStoneSprite();
-			d.Host.RunUntilIdle();
+			Show(d, d.Find<Board>(), "Kc7 Qb5 ka8");
 			d.Do("b5", "b6");
 			Assert.DoesNotContain("ViewCheck", d.Screen);
 			Assert.Contains("Popup ViewResult: title result_draw; The Game is Draw.", d.Screen);
