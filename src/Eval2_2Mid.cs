@@ -49,7 +49,7 @@ public class Eval2_2Mid : EvalutionCalc
 						if( !bYour )
 						{
 							if( i > 4 )
-								srow -= 80 * i - 4;
+								srow -= 80 * (i-4);
 						}
 						else
 						{
@@ -211,8 +211,8 @@ public class Eval2_2Mid : EvalutionCalc
 							srow -= 12;
 						
 						q = false;
-						// Only columns j-1 and j are searched, because k stops before j+1.
-						for( k=j-1; k<j+1; ++k )
+						// Only the neighbouring columns j-1 and j+1 are searched.
+						for( k=j-1; k<=j+1; k+=2 )
 						{
 							if( k < 0 || k > 7 )
 								continue;
@@ -242,7 +242,7 @@ public class Eval2_2Mid : EvalutionCalc
 							}
 							if(i <3)
 							{
-								srow += 240-i;
+								srow += 80 * (3-i);
 							}
 						}
 						else
@@ -259,7 +259,7 @@ public class Eval2_2Mid : EvalutionCalc
 							}
 							if(i>4)
 							{
-								srow += 80 * i - 4;
+								srow += 80 * (i-4);
 							}
 						}
 						break;

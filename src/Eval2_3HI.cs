@@ -61,7 +61,7 @@ public class Eval2_3HI : EvalutionCalc
 						if( !bYour )
 						{
 							if( i > 4 )
-								srow -= 80 * i - 4;
+								srow -= 80 * (i-4);
 						}
 						else
 						{
@@ -208,7 +208,7 @@ public class Eval2_3HI : EvalutionCalc
 							srow -= 12;
 						
 						q = false;
-						for( k=j-1; k<j+1; ++k )
+						for( k=j-1; k<=j+1; k+=2 )
 						{
 							if( k < 0 || k > 7 )
 								continue;
@@ -240,7 +240,7 @@ public class Eval2_3HI : EvalutionCalc
 							}
 							if(i <3)
 							{
-								srow += 240-i;
+								srow += 80 * (3-i);
 							}
 						}
 						else
@@ -258,7 +258,7 @@ public class Eval2_3HI : EvalutionCalc
 							}
 							if(i>4)
 							{
-								srow += 80 * i - 4;
+								srow += 80 * (i-4);
 							}
 						}
 						break;

@@ -110,30 +110,35 @@ public class GameDataManager : Singleton<GameDataManager>
 		FileStream fStream = new FileStream( fileName, FileMode.Open);
 		BinaryReader rd =  new BinaryReader(fStream);
 
-		// A file cut short would make these reads throw at its end.
-		int count = rd.ReadInt32();
-		for( int i = 0 ; i < count; ++i )
+		// A file cut short would make these reads throw at its end; the file is closed all the same.
+		try
 		{
-			MoveWay mw = new MoveWay();
+			int count = rd.ReadInt32();
+			for( int i = 0 ; i < count; ++i )
+			{
+				MoveWay mw = new MoveWay();
 
-			mw.nType = rd.ReadInt32();
-			mw.nSrcRow = rd.ReadInt32();
-			mw.nSrcCols = rd.ReadInt32();
-			mw.nDesRow = rd.ReadInt32();
-			mw.nDesCols = rd.ReadInt32();
+				mw.nType = rd.ReadInt32();
+				mw.nSrcRow = rd.ReadInt32();
+				mw.nSrcCols = rd.ReadInt32();
+				mw.nDesRow = rd.ReadInt32();
+				mw.nDesCols = rd.ReadInt32();
 
-			int stType = rd.ReadInt32();
-			int col = rd.ReadInt32();
-			bool your = rd.ReadBoolean();
-			int idx = rd.ReadInt32();
-			// The promotion stone is filled in place, so MoveWay must create promotionStone
-			// itself.
-			mw.promotionStone.SetStoneState( stType, col, your, idx );
+				int stType = rd.ReadInt32();
+				int col = rd.ReadInt32();
+				bool your = rd.ReadBoolean();
+				int idx = rd.ReadInt32();
+				// The promotion stone is filled in place, so MoveWay must create promotionStone
+				// itself.
+				mw.promotionStone.SetStoneState( stType, col, your, idx );
 
-			giboList.Add( mw ); 
+				giboList.Add( mw ); 
+			}
 		}
-
-		rd.Close();
+		finally
+		{
+			rd.Close();
+		}
 
 		return giboList;
 	}
@@ -175,10 +180,16 @@ public class GameDataManager : Singleton<GameDataManager>
 		FileStream fStream = new FileStream( fileName, FileMode.Open );
 		BinaryReader rd =  new BinaryReader(fStream);
 
-		int PlayerType = rd.ReadInt32();
-		int StoneColor = rd.ReadInt32();
-
-		rd.Close();
+		int PlayerType, StoneColor;
+		try
+		{
+			PlayerType = rd.ReadInt32();
+			StoneColor = rd.ReadInt32();
+		}
+		finally
+		{
+			rd.Close();
+		}
 
 		player.Init( PlayerType, StoneColor );
 	}

@@ -210,9 +210,12 @@ public class GameScene : MonoBehaviour
         // ゲーム終了判定
         bool youLowStone = GetCurPlayer().CheckLowStoneCnt();
         bool comLowStone = GetWaitPlayer().CheckLowStoneCnt();
-        // The result is ignored: a restored game that is already in check or finished shows its
-        // popup, and play goes on from the restored turn.
-        IsGameEnd( youLowStone, comLowStone );
+        // As in EndTurn, the end is tested with the turn still on the last mover: a restored game
+        // that is already in check or finished shows its popup, whose EndEvent goes on from there.
+        NextTurn();
+        if( IsGameEnd( youLowStone, comLowStone ) )
+            return;
+        NextTurn();
 
         // AI番の場合、最善の手を探します。
         if (GetCurPlayer().PlayerType == ((int)Enums.GameType.AI))
@@ -339,9 +342,13 @@ public class GameScene : MonoBehaviour
 
 
         // ゲーム終了判定
+        // Tested with the turn on the side that moved last, as in EndTurn, so that a check on the
+        // side to move is seen and the Check popup's EndEvent gives the turn back to it.
         bool youLowStone = GetCurPlayer().CheckLowStoneCnt();
         bool comLowStone = GetWaitPlayer().CheckLowStoneCnt();
-        IsGameEnd( youLowStone, comLowStone );
+        NextTurn();
+        if( !IsGameEnd( youLowStone, comLowStone ) )
+            NextTurn();
     }
 
 
@@ -364,6 +371,14 @@ public class GameScene : MonoBehaviour
             // reversed, so after undoing a capture or pawn move the counter can differ from what
             // it was.
             nRule50Cnt--;
+        }
+
+
+        // 捕獲した駒があった場合、集計処理
+        // The current player made this move, so the captured stone goes back to the other side.
+        if( moveWay.dieStone.IsStone() )
+        {
+            GetWaitPlayer().AddOwnStone( moveWay.dieStone.nType );
         }
 
 
@@ -451,11 +466,11 @@ public class GameScene : MonoBehaviour
         // ルール50手
         nRule50Cnt = 0;
 
+        // 棋譜をクリア
+        giboList.Clear();
+
         if( dataManager.gameType == 0 )
         {
-            // 棋譜をクリア
-            giboList.Clear();
-
             // 最後に人であるプレイヤーを探します。
             Player player = GetCurPlayer();
             // In a single game the side to move when the restart happens decides who starts the

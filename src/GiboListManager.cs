@@ -75,27 +75,32 @@ public class GiboListManager : Singleton<GiboListManager>
 		FileStream fStream = new FileStream( fileName, FileMode.Open);
 		BinaryReader rd =  new BinaryReader(fStream);
 
-		int count = rd.ReadInt32();
-		for( int i = 0 ; i < count; ++i )
+		try
 		{
-			MoveWay mw = new MoveWay();
+			int count = rd.ReadInt32();
+			for( int i = 0 ; i < count; ++i )
+			{
+				MoveWay mw = new MoveWay();
 
-			mw.nType = rd.ReadInt32();
-			mw.nSrcRow = rd.ReadInt32();
-			mw.nSrcCols = rd.ReadInt32();
-			mw.nDesRow = rd.ReadInt32();
-			mw.nDesCols = rd.ReadInt32();
-			
-			int stType = rd.ReadInt32();
-			int col = rd.ReadInt32();
-			bool your = rd.ReadBoolean();
-			int idx = rd.ReadInt32();
-			mw.promotionStone.SetStoneState( stType, col, your, idx );
-			
-			giboList.Add( mw ); 
+				mw.nType = rd.ReadInt32();
+				mw.nSrcRow = rd.ReadInt32();
+				mw.nSrcCols = rd.ReadInt32();
+				mw.nDesRow = rd.ReadInt32();
+				mw.nDesCols = rd.ReadInt32();
+				
+				int stType = rd.ReadInt32();
+				int col = rd.ReadInt32();
+				bool your = rd.ReadBoolean();
+				int idx = rd.ReadInt32();
+				mw.promotionStone.SetStoneState( stType, col, your, idx );
+				
+				giboList.Add( mw ); 
+			}
 		}
-		
-		rd.Close();
+		finally
+		{
+			rd.Close();
+		}
 
 		return giboList;
 
@@ -274,7 +279,9 @@ public class GiboListManager : Singleton<GiboListManager>
 
 			DebugLog.Log( "2. dbpath : " + dbpath );
 			
-			if(bytes != null)
+			// A failed load sets www.error and leaves no database to copy; an empty file written
+			// here would be kept and opened on every later run.
+			if(bytes != null && string.IsNullOrEmpty(www.error))
 			{  
 				DebugLog.Log( "copy database to real file into cache folder");
 				try

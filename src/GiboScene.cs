@@ -212,14 +212,23 @@ public class GiboScene : GameScene
         }
 
 
+        // 捕獲した駒があった場合、集計処理
+        // The turn has already passed on, so the waiting player made this move and the current one
+        // gets its captured stone back.
+        if( moveWay.dieStone.IsStone() )
+        {
+            GetCurPlayer().AddOwnStone( moveWay.dieStone.nType );
+        }
+
+
         // プロモーションの場合
         Stone stone = moveWay.promotionStone;
         if( stone.nType > 0 )
         {
             Stone promotionStone = board.GetStone( moveWay.nSrcRow, moveWay.nSrcCols );
             promotionStone.SetStoneState( (int)Enums.Stone.PAWN, promotionStone.nColor, promotionStone.bYour, promotionStone.nStoneIdx );
-            GetCurPlayer().AddOwnStone( (int)Enums.Stone.PAWN );
-            GetCurPlayer().ReduceOwnStone( stone.nType );
+            GetWaitPlayer().AddOwnStone( (int)Enums.Stone.PAWN );
+            GetWaitPlayer().ReduceOwnStone( stone.nType );
         }
 
 

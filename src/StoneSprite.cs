@@ -60,7 +60,7 @@ public class StoneSprite : MonoBehaviour {
 	}
 
 	public void AnimeUp () {
-		StartCoroutine (StartAnimeUp());
+		StartCoroutine ("StartAnimeUp");
 	}
 
 	/// <summary>
@@ -144,7 +144,7 @@ public class StoneSprite : MonoBehaviour {
 
 	public void AnimeStop () {
 		spStone.depth = depth;
-		StopCoroutine (StartAnimeUp());
+		StopCoroutine ("StartAnimeUp");
 		iTween.Stop (spStone.gameObject);
 		iTween.Stop (spShadow.gameObject);
 

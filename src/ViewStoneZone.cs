@@ -200,7 +200,7 @@ public class ViewStoneZone : MonoBehaviour
 			way.SetDieStone(board.GetStone(way.nSrcRow, way.nDesCols), way.nSrcRow, way.nDesCols);
 			desSprite = GetStoneSprite(way.nSrcRow, way.nDesCols);
 			if (desSprite != null)
-				desSprite.AnimeRemove();
+				desSprite.FastAnimeRemove();
 			board.SetStone(srcStone, way.nDesRow, way.nDesCols);
 			board.ClearStone(way.nSrcRow, way.nSrcCols);
 			board.ClearStone(way.nSrcRow, way.nDesCols);

@@ -47,6 +47,13 @@ public sealed class Driver : IDisposable
 	/// (white, below) is to move and mates with d1-h5: 1. e4 f6 2. d4 g5.</summary>
 	public void SaveMateInOne()
 	{
+		SaveGame(new[,] { { 1, 4, 3, 4 }, { 6, 5, 5, 5 }, { 1, 3, 3, 3 }, { 6, 6, 4, 6 } });
+	}
+
+	/// <summary>Saves an unfinished single game of the player (white) against the computer, from its
+	/// moves as source row, column, destination row, column.</summary>
+	public void SaveGame(int[,] moves)
+	{
 		GameDataManager data = GameDataManager.Instance;
 		data.gameType = 0;
 		Player computer = new Player(), player = new Player();
@@ -54,11 +61,16 @@ public sealed class Driver : IDisposable
 		player.Init((int)Enums.GameType.USER, 0);
 		data.SavePlayer(0, computer);
 		data.SavePlayer(1, player);
-		int[,] moves = { { 1, 4, 3, 4 }, { 6, 5, 5, 5 }, { 1, 3, 3, 3 }, { 6, 6, 4, 6 } };
 		System.Collections.Generic.List<MoveWay> gibo = new System.Collections.Generic.List<MoveWay>();
 		for (int i = 0; i < moves.GetLength(0); i++)
 			gibo.Add(new MoveWay { nSrcRow = moves[i, 0], nSrcCols = moves[i, 1], nDesRow = moves[i, 2], nDesCols = moves[i, 3] });
 		data.SaveGibo(gibo);
+	}
+
+	/// <summary>The player's stones left, by type from king to pawn, such as "1 1 2 2 2 8".</summary>
+	public static string Counts(Player p)
+	{
+		return string.Join(" ", (int[])typeof(Player).GetField("aOwnStone", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).GetValue(p));
 	}
 
 	public T Find<T>() where T : UnityEngine.Object { return UnityEngine.Object.FindObjectOfType<T>(); }

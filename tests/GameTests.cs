@@ -12,7 +12,14 @@ public class GameTests
 	{
 		using (Driver d = new Driver())
 		{
-			d.Do("Play", "e2");
+			d.Do("Play");
+			// Two stones tapped in one frame: the first one's lift is stopped before it starts.
+			Board board = d.Find<Board>();
+			board.OnClickStone(1, 4);
+			board.OnClickStone(1, 3);
+			d.Do("wait 1");
+			Assert.Contains(" 2  P  P  P  P^ P  P  P  P   2", d.Screen);
+			d.Do("e2");
 			Assert.Contains(" 4  .  .  .  .  .* .  .  .   4", d.Screen);
 			Assert.Contains(" 3  .  .  .  .  .* .  .  .   3", d.Screen);
 			d.Do("e4");
@@ -30,7 +37,10 @@ public class GameTests
 			d.Do("TwoPlay", "e2", "e4", "e7", "e5", "f1", "c4", "b8", "c6", "d1", "h5", "g8", "f6", "h5", "f7");
 			Assert.Contains("opened ViewCheckMate; closed ViewCheckMate", d.Screen);
 			Assert.Contains("Popup ViewResult: title result_win; Player1 Win!!", d.Screen);
-			d.Do("Yes", "f2", "f3", "e7", "e5", "g2", "g4", "d8", "h4");
+			// the new game starts with no moves to undo
+			d.Do("Yes", "Undo");
+			Assert.Equal(Start, Board(d));
+			d.Do("f2", "f3", "e7", "e5", "g2", "g4", "d8", "h4");
 			Assert.Contains("opened ViewCheckMate; closed ViewCheckMate", d.Screen);
 			Assert.Contains("Player2 Win!!", d.Screen);
 		}
@@ -63,6 +73,11 @@ public class GameTests
 			d.Do("Back", "Ok", "TwoPlay", "e2", "e4", "Undo");
 			Assert.Equal(". . . . P . . .", d.Row(4));
 			Assert.Contains("to move: black", d.Screen);
+			// two captures taken back give each side its stone again
+			d.Do("d7", "d5", "e4", "d5", "d8", "d5", "Undo");
+			Assert.Equal(". . . p . . . ./. . . . P . . .", d.Row(5) + "/" + d.Row(4));
+			foreach (Player p in d.Find<GameScene>().playerList)
+				Assert.Equal("1 1 2 2 2 8", Driver.Counts(p));
 		}
 	}
 
@@ -107,6 +122,12 @@ public class GameTests
 			Assert.Equal(Start, Board(d));
 			Assert.Contains("LoseCount 1", d.Screen);
 			Assert.Equal(1, GameDataManager.Instance.gameTotalCount);
+			// a saved game that the computer's last move mated ends as the game is resumed
+			d.Restart();
+			d.SaveGame(new[,] { { 1, 5, 2, 5 }, { 6, 4, 4, 4 }, { 1, 6, 3, 6 }, { 7, 3, 3, 7 } });
+			d.Do("Play", "Yes");
+			Assert.Contains("opened ViewCheckMate; closed ViewCheckMate", d.Screen);
+			Assert.Contains("Popup ViewResult: title result_lose", d.Screen);
 		}
 	}
 }

@@ -16,6 +16,16 @@ public class HostTests
 			Assert.False(UnityEngine.Engine.QuitRequested);
 			d.Do("esc");
 			Assert.True(UnityEngine.Engine.QuitRequested);
+
+			// a first start that can't read the bundled database leaves no copy, so the next one copies it
+			string db = System.IO.Path.Combine(d.DataDir, "GiboList.sqlite"), assets = UnityEngine.Engine.DataPath;
+			System.IO.File.Delete(db);
+			UnityEngine.Engine.DataPath = System.IO.Path.Combine(d.DataDir, "no-assets");
+			try { d.Host.Start(d.DataDir); d.Host.RunUntilIdle(); }
+			finally { UnityEngine.Engine.DataPath = assets; }
+			Assert.False(System.IO.File.Exists(db));
+			d.Restart();
+			Assert.Contains("=== MainMenuScene", d.Screen);
 		}
 	}
 }

@@ -71,6 +71,29 @@ public class RecordTests
 		}
 	}
 
+	/// <summary>Stepping back over a capture and a promotion gives each side its stones again.</summary>
+	[Fact]
+	public void ReplayBackToTheStartRestoresBothSidesStones()
+	{
+		using (Driver d = new Driver())
+		{
+			// h4 g5 hxg5 Nf6 g6 a6 g7 a5 g8=Q
+			int[,] m = { { 1, 7, 3, 7 }, { 6, 6, 4, 6 }, { 3, 7, 4, 6 }, { 7, 6, 5, 5 }, { 4, 6, 5, 6 }, { 6, 0, 5, 0 }, { 5, 6, 6, 6 }, { 5, 0, 4, 0 }, { 6, 6, 7, 6 } };
+			System.Collections.Generic.List<MoveWay> moves = new System.Collections.Generic.List<MoveWay>();
+			for (int i = 0; i < m.GetLength(0); i++)
+				moves.Add(new MoveWay { nSrcRow = m[i, 0], nSrcCols = m[i, 1], nDesRow = m[i, 2], nDesCols = m[i, 3] });
+			moves[8].nType = (int)Enums.Way.PROMOTION;
+			moves[8].promotionStone.SetStoneState((int)Enums.Stone.QUEEN, 0, true, 14);
+			GiboListManager.Instance.SaveList(moves);
+			d.Do("Record", "Enter", "NextFive", "Next", "Next", "Next", "Next");
+			Assert.Equal("r n b q k b Q r", d.Row(8));
+			d.Do("PrevFive", "Prev", "Prev", "Prev", "Prev");
+			Assert.Contains("GiboCount 0/9", d.Screen);
+			foreach (Player p in d.Find<GiboScene>().playerList)
+				Assert.Equal("1 1 2 2 2 8", Driver.Counts(p));
+		}
+	}
+
 	/// <summary>After a replayed mate the turn must pass on, or Prev hands it to the wrong side and the
 	/// mate is no longer seen when it is replayed again.</summary>
 	[Fact]

@@ -238,6 +238,26 @@ public class RulesTests
 		}
 	}
 
+	/// <summary>A position and its mirror, rows turned over and sides swapped, score alike for the
+	/// mirrored side, own pawns and the other side's near promotion alike.</summary>
+	[Fact]
+	public void EvaluatorsScoreAPositionAndItsMirrorAlike()
+	{
+		using (Driver d = new Driver())
+		{
+			d.Do("TwoPlay");
+			Board board = d.Find<Board>();
+			foreach (EvalutionCalc eval in new EvalutionCalc[] { new Eval2_2Mid(board), new Eval2_3HI(board) })
+			{
+				Place(board, "Ke1 Pa6 ke8");
+				int own = eval.CalcBoard(true), other = eval.CalcBoard(false);
+				Place(board, "Ke1 pa3 ke8");
+				Assert.Equal(own, eval.CalcBoard(false));
+				Assert.Equal(other, eval.CalcBoard(true));
+			}
+		}
+	}
+
 	static string Gibo(List<MoveWay> list)
 	{
 		string s = "";

@@ -173,7 +173,9 @@ namespace UnityEngine
 		public Coroutine StartCoroutine(string methodName) { return StartCoroutine(methodName, null); }
 		public Coroutine StartCoroutine(string methodName, object value)
 		{
-			return Engine.StartCoroutine(this, Engine.CallMethod(this, methodName, value, value != null) as IEnumerator);
+			Coroutine c = Engine.StartCoroutine(this, Engine.CallMethod(this, methodName, value, value != null) as IEnumerator);
+			if (c != null) c.methodName = methodName;
+			return c;
 		}
 		public void StopCoroutine(IEnumerator routine) { Engine.StopCoroutines(this, c => c.routine == routine); }
 		public void StopCoroutine(Coroutine routine) { Engine.StopCoroutines(this, c => c == routine); }

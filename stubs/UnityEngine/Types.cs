@@ -172,7 +172,7 @@ namespace UnityEngine
 			this.url = url;
 			string path = url.StartsWith("file://") ? url.Substring(7) : url;
 			if (File.Exists(path)) bytes = File.ReadAllBytes(path);
-			else error = "file not found: " + path;
+			else { bytes = new byte[0]; error = "file not found: " + path; }
 		}
 		public void Dispose() { }
 	}
