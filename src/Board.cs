@@ -92,13 +92,13 @@ public class Board : MonoBehaviour {
     {
         ClearBoard();
         ClearProperty();
-        Enums.Stone[] base_row = { Enums.Stone.ROCK, Enums.Stone.KNIGHT, Enums.Stone.BISHOP, Enums.Stone.WHITE, Enums.Stone.BLACK, Enums.Stone.BISHOP, Enums.Stone.KNIGHT, Enums.Stone.ROCK };
+        Enums.Stone[] base_row = { Enums.Stone.ROCK, Enums.Stone.KNIGHT, Enums.Stone.BISHOP, Enums.Stone.KING, Enums.Stone.QUEEN, Enums.Stone.BISHOP, Enums.Stone.KNIGHT, Enums.Stone.ROCK };
 
         // Columns 3 and 4 hold the two royal pieces; their order swaps with the player's colour.
-        if (youColor == 0)
+        if (youColor == (int)Enums.Stone.WHITE)
         {
-            base_row[3] = Enums.Stone.BLACK;
-            base_row[4] = Enums.Stone.WHITE;
+            base_row[3] = Enums.Stone.QUEEN;
+            base_row[4] = Enums.Stone.KING;
         }
 
         for (int i = 0; i < 8; i++)
@@ -209,13 +209,13 @@ public class Board : MonoBehaviour {
                 {
                     Way way = ways.GetWay(i);
 
-                    int way_prop = GetProperty(ways.GetWay(i).nDesRow, ways.GetWay(i).nDesCols);
-                    // Only squares marked 2 or 3 are shown; 3 also gets the capture marker on the
-                    // target stone.
-                    if (way_prop == 2 || way_prop == 3)
+                    int way_prop = GetProperty(way.nDesRow, way.nDesCols);
+                    // Only possible and attack squares are shown; an attack also gets the capture
+                    // marker on the target stone.
+                    if (way_prop == (int)Enums.Board.PROPERTY_POSSIBLE || way_prop == (int)Enums.Board.PROPERTY_ATTACK)
                     {
                         viewMoveZone.AddWay(way.nSrcRow, way.nSrcCols, way.nDesRow, way.nDesCols);
-                        if (way_prop == 3)
+                        if (way_prop == (int)Enums.Board.PROPERTY_ATTACK)
                         {
                             viewStoneZone.AddWay(way.nDesRow, way.nDesCols);
                         }
@@ -227,8 +227,9 @@ public class Board : MonoBehaviour {
 		else
 		{
 			int way_prop = GetProperty(row, cols);
-			// Only taps on squares marked 2 or 3 by the previous selection can make a move.
-			if (way_prop == 2 || way_prop == 3)
+			// Only taps on squares marked possible or attack by the previous selection can make a
+			// move.
+			if (way_prop == (int)Enums.Board.PROPERTY_POSSIBLE || way_prop == (int)Enums.Board.PROPERTY_ATTACK)
 			{
 				warnStoneList.Clear();
 				// Marks are cleared before the move so a third tap cannot reuse them.
@@ -297,7 +298,7 @@ public class Board : MonoBehaviour {
 		switch (way.nType)
 		{
 		// 일반
-		case 0:		
+		case (int)Enums.Way.NORMAL:
 			{
 				vir.SetDieStone(stoneDes);
 				SetStone(stoneSrc, des_row, des_col);
@@ -305,7 +306,7 @@ public class Board : MonoBehaviour {
 				break;
 			}		
 		// 앙파상
-		case 1:		
+		case (int)Enums.Way.ANPASANG:
 			{	
 				// En passant takes the pawn beside the mover, on the source row and the
 				// destination column.
@@ -316,19 +317,19 @@ public class Board : MonoBehaviour {
 				break;
 			}
 		// 캐슬링
-		case 2:		
-		case 3:		
+		case (int)Enums.Way.CASTLING_R:
+		case (int)Enums.Way.CASTLING_L:
 			{
 				SetStone(stoneSrc, des_row, des_col);
 				ClearStone(src_row, src_col);
 
 
                 vir.casRow = src_row;
-                // Type 3 moves the rook from column 0 to the square right of the king; type 2
-                // moves it from column 7 to the square left.
-                vir.casCols = (way.nType == 3)?0:7;
+                // CASTLING_L moves the rook from column 0 to the square right of the king;
+                // CASTLING_R moves it from column 7 to the square left.
+                vir.casCols = (way.nType == (int)Enums.Way.CASTLING_L)?0:7;
 				vir.desRow = src_row;
-				vir.desCols = (way.nType == 3) ? way.nDesCols+1 : way.nDesCols-1;
+				vir.desCols = (way.nType == (int)Enums.Way.CASTLING_L) ? way.nDesCols+1 : way.nDesCols-1;
 				
 				
 				Stone stoneTmp = GetStone(vir.casRow, vir.casCols);
@@ -337,7 +338,7 @@ public class Board : MonoBehaviour {
 				break;
 			}
 		// 승진
-		case 4:		
+		case (int)Enums.Way.PROMOTION:
 			{
 				vir.SetDieStone(stoneDes);
 				vir.SetproPreStone(stoneSrc);
@@ -372,7 +373,7 @@ public class Board : MonoBehaviour {
 		switch (way.nType)
 		{
 		// 일반
-		case 0:		
+		case (int)Enums.Way.NORMAL:
 			{
 				SetStone(stoneDes, src_row, src_col);
 				ClearStone(way.nDesRow, way.nDesCols);
@@ -380,7 +381,7 @@ public class Board : MonoBehaviour {
 				break;
 			}
 		// 앙파상
-		case 1:		
+		case (int)Enums.Way.ANPASANG:
 			{	
 				// After MakeMove the mover sits on the destination square, so stoneDes here is the
 				// moving pawn.
@@ -392,8 +393,8 @@ public class Board : MonoBehaviour {
 				break;
 			}
 		// 캐슬링
-		case 2:		
-		case 3:		
+		case (int)Enums.Way.CASTLING_R:
+		case (int)Enums.Way.CASTLING_L:
 			{		
 				stoneSrc = GetStone(way.nDesRow, way.nDesCols);
 				SetStone(stoneSrc, src_row, src_col);
@@ -406,7 +407,7 @@ public class Board : MonoBehaviour {
 				break;
 			}
 		// 승진
-		case 4:		
+		case (int)Enums.Way.PROMOTION:
 			{
 				SetStone(vir.proPre, src_row, src_col);
 				SetStone(vir.dieStone, way.nDesRow, way.nDesCols);
@@ -428,8 +429,8 @@ public class Board : MonoBehaviour {
 	}
 
 	/// <summary>
-	/// Marks every move of the selected stone that does not expose its own king (code 1) or castle
-	/// out of check (code 4); capture squares get 3 and also go on warnStoneList.
+	/// Marks every move of the selected stone that does not expose its own king or castle out of
+	/// check; capture squares get PROPERTY_ATTACK and also go on warnStoneList.
 	/// </summary>
 	private void SetProperty(Ways ways)
 	{
@@ -442,28 +443,26 @@ public class Board : MonoBehaviour {
 			int fil_way = CheckFilterWay(way);
 
 			// 더이상 처리하지 않는다.
-			if (fil_way == 1)
+			if (fil_way == (int)Enums.Board.WAY_SELF_CHECK)
 				continue;
-			if (fil_way == 4)
+			if (fil_way == (int)Enums.Board.WAY_CHECK_CASTLING)
 				continue;
 			
-			int way_nDesRow = way.nDesRow;
-			int way_nDesCols = way.nDesCols;
-            Stone desStone = GetStone(way_nDesRow, way_nDesCols);
+            Stone desStone = GetStone(way.nDesRow, way.nDesCols);
 			if (desStone.IsStone() && desStone.bYour != stone_your)
 			{
 				warnStoneList.Add(desStone);
-				SetProperty(way_nDesRow, way_nDesCols, Enums.Board.PROPERTY_ATTACK.GetHashCode());
+				SetProperty(way.nDesRow, way.nDesCols, Enums.Board.PROPERTY_ATTACK.GetHashCode());
 			}
 			else 
 			{
-				if (fil_way == 2)
+				if (fil_way == (int)Enums.Board.WAY_3REPEAT)
 				{
-					SetProperty(way_nDesRow, way_nDesCols, Enums.Board.PROPERTY_3REPEAT.GetHashCode());
+					SetProperty(way.nDesRow, way.nDesCols, Enums.Board.PROPERTY_3REPEAT.GetHashCode());
 				}
 				else
 				{
-					SetProperty(way_nDesRow, way_nDesCols, Enums.Board.PROPERTY_POSSIBLE.GetHashCode());
+					SetProperty(way.nDesRow, way.nDesCols, Enums.Board.PROPERTY_POSSIBLE.GetHashCode());
 				}
 				
 			}
@@ -530,19 +529,20 @@ public class Board : MonoBehaviour {
     }
 
 	/// <summary>
-	/// Returns 0 for a plain legal move, 1 if the mover's own king is left in check, 3 if the move
-	/// leaves the opponent with no move that escapes check, and 4 for castling while in check.
+	/// Returns WAY_POSSIBLE for a plain legal move, WAY_SELF_CHECK if the mover's own king is left
+	/// in check, WAY_STAILMATE if the move leaves the opponent, not in check, with no move, and
+	/// WAY_CHECK_CASTLING for castling while in check.
 	/// </summary>
 	public int CheckFilterWay(Way way)
 	{	
-		int ret = 0;
+		int ret = (int)Enums.Board.WAY_POSSIBLE;
 		bool bYour = GetStone(way.nSrcRow,way.nSrcCols).bYour;
 
-		if (way.nType == 2 || way.nType == 3)
+		if (way.nType == (int)Enums.Way.CASTLING_R || way.nType == (int)Enums.Way.CASTLING_L)
 		{
 			if (IsCheck(bYour))
 			{
-				return 4;
+				return (int)Enums.Board.WAY_CHECK_CASTLING;
 			}
 		}
 
@@ -554,25 +554,25 @@ public class Board : MonoBehaviour {
 		{
 			if (IsMate(!bYour))
 			{
-				ret = 3;	
+				ret = (int)Enums.Board.WAY_STAILMATE;	
 			} 
 		}
 		if (IsRepeatWay2(way))
 		{
 			if (IsCheck(!bYour))
 			{
-				ret = 0;
+				ret = (int)Enums.Board.WAY_POSSIBLE;
 			} 
 			else
 			{
-				ret = 2;
+				ret = (int)Enums.Board.WAY_3REPEAT;
 			}
 		}
 		
 		// A self-check overrides every other result.
 		if (IsCheck(bYour))
 		{
-			ret = 1;	
+			ret = (int)Enums.Board.WAY_SELF_CHECK;	
 		} 
 
 		UnMakeMove(way, vir);
@@ -755,8 +755,6 @@ public class Board : MonoBehaviour {
 					{
 						if (GetStone(r, minus_c).nType == (int)Enums.Stone.PAWN)
 						{
-							int lastDR = this.lastDR;
-							int lastDC = this.lastDC;
 							// En passant is allowed only right after an enemy pawn moved from its
 							// start row to stand beside this one; for example lastSR 1, lastDR 3,
 							// lastDC c-1.
@@ -774,8 +772,6 @@ public class Board : MonoBehaviour {
 					{
 						if (GetStone(r, plus_c).nType == (int)Enums.Stone.PAWN)
 						{
-							int lastDR = this.lastDR;
-							int lastDC = this.lastDC;
 							if (lastSR == 1 && r == lastDR && plus_c == lastDC)
 							{
 								ways.Add(r, c, minus_r, plus_c, (int)Enums.Way.ANPASANG);
@@ -845,9 +841,6 @@ public class Board : MonoBehaviour {
 					{
 						if (GetStone(r, minus_c).nType == (int)Enums.Stone.PAWN)
 						{
-							int lastDR = this.lastDR;
-							int lastDC = this.lastDC;
-							
 							if (lastSR == 6 && r == lastDR && minus_c == lastDC)
 							{
 								ways.Add(r, c, plus_r, minus_c, (int)Enums.Way.ANPASANG);
@@ -862,8 +855,6 @@ public class Board : MonoBehaviour {
 					{
 						if (GetStone(r, plus_c).nType == (int)Enums.Stone.PAWN)
 						{
-							int lastDR = this.lastDR;
-							int lastDC = this.lastDC;
 							if (lastSR == 6 && r == lastDR && plus_c == lastDC)
 							{
 								ways.Add(r, c, plus_r, plus_c, (int)Enums.Way.ANPASANG);

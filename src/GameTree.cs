@@ -98,7 +98,7 @@ public class GameTree : MonoBehaviour
 		for (int i = 0; i < rootWays.nRegCnt; i++)
 		{
 			int fil_way = board.CheckFilterWay(rootWays.GetWay(i));
-			if (fil_way == 1 || fil_way == 4)
+			if (fil_way == (int)Enums.Board.WAY_SELF_CHECK || fil_way == (int)Enums.Board.WAY_CHECK_CASTLING)
 				continue;
 
 			SwapWay(rootWays, i, cnt);

@@ -187,14 +187,14 @@ public class ViewStoneZone : MonoBehaviour
 
 		switch(way.nType)
 		{
-		case 0:
-		case 4:
+		case (int)Enums.Way.NORMAL:
+		case (int)Enums.Way.PROMOTION:
 			// The captured stone is read before SetStone overwrites the destination square.
 			way.SetDieStone(board.GetStone(way.nDesRow, way.nDesCols), way.nDesRow, way.nDesCols);
 			board.SetStone(srcStone, way.nDesRow, way.nDesCols);
 			board.ClearStone(way.nSrcRow, way.nSrcCols);
 			break;
-		case 1:
+		case (int)Enums.Way.ANPASANG:
 			// En passant: the captured stone sits on the source row at the destination column, not
 			// on the destination square.
 			way.SetDieStone(board.GetStone(way.nSrcRow, way.nDesCols), way.nSrcRow, way.nDesCols);
@@ -205,16 +205,16 @@ public class ViewStoneZone : MonoBehaviour
 			board.ClearStone(way.nSrcRow, way.nSrcCols);
 			board.ClearStone(way.nSrcRow, way.nDesCols);
 			break;
-		case 2:
-		case 3:
+		case (int)Enums.Way.CASTLING_R:
+		case (int)Enums.Way.CASTLING_L:
 			// Castling captures nothing, so EndAnime plays the plain placing sound.
 			way.dieStone.ClearStone();
 			int srcRow		= way.nSrcRow;
-			// The rook comes from column 0 for type 3 and column 7 for type 2. Example: king to
-			// column 2 with type 3 moves the rook from 0 to 3.
-			int srcCols		= (way.nType == 3) ? 0 : 7;
+			// The rook comes from column 0 for CASTLING_L and column 7 for CASTLING_R. Example: king
+			// to column 2 with CASTLING_L moves the rook from 0 to 3.
+			int srcCols		= (way.nType == (int)Enums.Way.CASTLING_L) ? 0 : 7;
 			int desRow		= way.nSrcRow;
-			int desCols		= (way.nType == 3) ? way.nDesCols + 1 : way.nDesCols - 1;
+			int desCols		= (way.nType == (int)Enums.Way.CASTLING_L) ? way.nDesCols + 1 : way.nDesCols - 1;
 		
 			way.SetCastlingStone(desRow, desCols, srcRow, srcCols);
 
@@ -259,13 +259,13 @@ public class ViewStoneZone : MonoBehaviour
 
 		switch(way.nType)
 		{
-		case 0:
-		case 4:
+		case (int)Enums.Way.NORMAL:
+		case (int)Enums.Way.PROMOTION:
 			way.SetDieStone(board.GetStone(way.nDesRow, way.nDesCols), way.nDesRow, way.nDesCols);
 			board.SetStone(srcStone, way.nDesRow, way.nDesCols);
 			board.ClearStone(way.nSrcRow, way.nSrcCols);
 			break;
-		case 1:
+		case (int)Enums.Way.ANPASANG:
 			DebugLog.Log("way.nSrcRow : " + way.nSrcRow + "  way.nDesCols : " + way.nDesCols);
 			way.SetDieStone(board.GetStone(way.nSrcRow, way.nDesCols), way.nSrcRow, way.nDesCols);
 			desSprite = GetStoneSprite(way.nSrcRow, way.nDesCols);
@@ -275,13 +275,13 @@ public class ViewStoneZone : MonoBehaviour
 			board.ClearStone(way.nSrcRow, way.nSrcCols);
 			board.ClearStone(way.nSrcRow, way.nDesCols);
 			break;
-		case 2:
-		case 3:
+		case (int)Enums.Way.CASTLING_R:
+		case (int)Enums.Way.CASTLING_L:
 			way.dieStone.ClearStone();
 			int srcRow		= way.nSrcRow;
-			int srcCols		= (way.nType == 3) ? 0 : 7;
+			int srcCols		= (way.nType == (int)Enums.Way.CASTLING_L) ? 0 : 7;
 			int desRow		= way.nSrcRow;
-			int desCols		= (way.nType == 3) ? way.nDesCols + 1 : way.nDesCols - 1;
+			int desCols		= (way.nType == (int)Enums.Way.CASTLING_L) ? way.nDesCols + 1 : way.nDesCols - 1;
 		
 			way.SetCastlingStone(desRow, desCols, srcRow, srcCols);
 
@@ -346,13 +346,13 @@ public class ViewStoneZone : MonoBehaviour
 		int srcIndex	= board.ConvertIndex(way.nSrcRow, way.nSrcCols);
 		StoneSprite desSprite	= GetStoneSprite(way.nDesRow, way.nDesCols);
 
-		// Turns a promoted stone back into type 5 before it moves back.
+		// Turns a promoted stone back into a pawn before it moves back.
 		if (promotionStone.nType > 0)
 		{
-			desSprite.PromotionSprite(promotionStone.nColor, 5);
+			desSprite.PromotionSprite(promotionStone.nColor, (int)Enums.Stone.PAWN);
 		}
 
-		if (castling.nType == 2)
+		if (castling.nType == (int)Enums.Way.CASTLING_R)
 		{
 			DebugLog.Log("castling.nSrcRow : " + castling.nSrcRow + "   castling.nSrcCols : " + castling.nSrcCols);
 			DebugLog.Log("castling.nDesRow : " + castling.nDesRow + "   castling.nDesCols : " + castling.nDesCols);

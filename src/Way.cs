@@ -19,14 +19,15 @@ public class Ways
     {
         // Capacity is fixed at 256. Add does not check nRegCnt, so a 257th entry throws
         // IndexOutOfRangeException.
-        aWay = new Way[256];
+        aWay = new Way[(int)Enums.Ways.WAY_COUNT];
 
-        for( int i = 0; i<256; ++i )
+        for( int i = 0; i<(int)Enums.Ways.WAY_COUNT; ++i )
             aWay[i] = new Way();
     }
 
     /// <summary>
-    /// Appends at nRegCnt with type 0. The caller must reset nRegCnt before the list can be reused.
+    /// Appends at nRegCnt with type NORMAL. The caller must reset nRegCnt before the list can be
+    /// reused.
     /// </summary>
     public void Add(int srcRow, int srcCols, int desRow, int desCols)
     {
@@ -34,7 +35,7 @@ public class Ways
         aWay[nRegCnt].nSrcCols = srcCols;
         aWay[nRegCnt].nDesRow = desRow;
         aWay[nRegCnt].nDesCols = desCols;
-        aWay[nRegCnt++].nType = 0;
+        aWay[nRegCnt++].nType = (int)Enums.Way.NORMAL;
     }
 
     public void Add(int srcRow, int srcCols, int desRow, int desCols, int type)
