@@ -30,30 +30,30 @@ public class Eval2_0Babo : EvalutionCalc {
 			
 					switch(stone_ij.nType )
 					{
-					case 0:
+					case (int)Enums.Stone.KING:
 						break;
 						
-					case 1:
+					case (int)Enums.Stone.QUEEN:
 						srow -= 300;
 						break;
 						
-					case 2:
+					case (int)Enums.Stone.ROCK:
 						srow -= 300;
 						break;
 						
-					case 3:
+					case (int)Enums.Stone.BISHOP:
 						srow -= 230;
 						if( i > 2 && i < 5 && j > 2 && j < 6 ) 
 							srow += 22;
 						break;
 						
-					case 4:
+					case (int)Enums.Stone.KNIGHT:
 						srow -= 240;
 						if( i >= 2 && i <= 5 && j >= 2 && j <= 5 ) 
 							srow += 15;
 						break;
 						
-					case 5:
+					case (int)Enums.Stone.PAWN:
 						if( !stone_ij.bYour ) {
 							// The pawn advance bonus counts rows toward row 0 for one side and
 							// toward row 7 for the other. For example, a pawn on row 2 here gets

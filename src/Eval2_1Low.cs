@@ -29,29 +29,29 @@ public class Eval2_1Low : EvalutionCalc {
 					srow += stone_ij.nScore;
 					switch(stone_ij.nType )
 					{
-					case 0:
+					case (int)Enums.Stone.KING:
 						break;
 						
-					case 1:
+					case (int)Enums.Stone.QUEEN:
 						if( i > 2 && i < 5 && j > 2 && j < 6 ) 
 							srow += 22;
 						break;
 						
-					case 2:
+					case (int)Enums.Stone.ROCK:
 						break;
 						
-					case 3:
+					case (int)Enums.Stone.BISHOP:
 						if( i > 2 && i < 5 && j > 2 && j < 6 ) 
 							srow += 22;
 						break;
 						
-					case 4:
+					case (int)Enums.Stone.KNIGHT:
 						srow -= 100;
 						if( i >= 2 && i <= 5 && j >= 2 && j <= 5 ) 
 							srow += 22;
 						break;
 						
-					case 5:
+					case (int)Enums.Stone.PAWN:
 						if( !stone_ij.bYour ) {
 							srow += (6-i) * 8;
 							if( i == 6 ) {

@@ -44,7 +44,7 @@ public class Eval2_2Mid : EvalutionCalc
 				if( stone.bYour != bYour )
 				{
 					srow -= stone.nScore;
-					if( stone.nType == 5 )
+					if( stone.nType == (int)Enums.Stone.PAWN )
 					{
 						if( !bYour )
 						{
@@ -68,7 +68,7 @@ public class Eval2_2Mid : EvalutionCalc
 						// knight attacking a rook earns 520/5 = 104.
 						if( temp.nValue > stone.nValue )
 						{
-							if( temp.nType == 0 )
+							if( temp.nType == (int)Enums.Stone.KING )
 								srow += 100;
 							else
 								srow += temp.nValue / 5;
@@ -81,18 +81,18 @@ public class Eval2_2Mid : EvalutionCalc
 					for( m=0; m<eval.nDefCnt; ++m )
 					{
 						// Kings are left out of the defended-square count.
-						if( board.GetStone(eval.GetDefWays(m).nDesRow, eval.GetDefWays(m).nDesCols).nType != 0)
+						if( board.GetStone(eval.GetDefWays(m).nDesRow, eval.GetDefWays(m).nDesCols).nType != (int)Enums.Stone.KING)
 							this.evalBoard[eval.GetDefWays(m).nDesRow, eval.GetDefWays(m).nDesCols]++;
 					}
 					srow += stone.nScore;
 					switch( stone.nType )
 					{
-					case 0:
+					case (int)Enums.Stone.KING:
 						bool q = false;
 						// A king with no defended pawn in its list loses 8.
 						for( k=0; k<eval.nDefCnt; ++k )
 						{
-							if( board.GetStone(eval.GetDefWays(k).nDesRow, eval.GetDefWays(k).nDesCols).nType == 5 ) 
+							if( board.GetStone(eval.GetDefWays(k).nDesRow, eval.GetDefWays(k).nDesCols).nType == (int)Enums.Stone.PAWN ) 
 							{
 								q = true;
 								break;
@@ -110,7 +110,7 @@ public class Eval2_2Mid : EvalutionCalc
 
 							if( bYour == true )
 							{
-								if( stone.nColor == 1 )
+								if( stone.nColor == (int)Enums.Stone.BLACK )
 								{
 									if( j == 2 || j == 6 ) srow+=30;
 								}
@@ -121,7 +121,7 @@ public class Eval2_2Mid : EvalutionCalc
 							}
 							else
 							{
-								if( stone.nColor == 1 )
+								if( stone.nColor == (int)Enums.Stone.BLACK )
 								{
 									if( j == 1 || j == 5 ) srow+=30;
 								}
@@ -134,10 +134,10 @@ public class Eval2_2Mid : EvalutionCalc
 						break;
 						
 						
-					case 1:
+					case (int)Enums.Stone.QUEEN:
 						break;
 						
-					case 2:
+					case (int)Enums.Stone.ROCK:
 						if( nMoveCnt >= 12 )
 							srow += 20;
 						
@@ -171,7 +171,7 @@ public class Eval2_2Mid : EvalutionCalc
 						}
 						break;
 						
-					case 3:
+					case (int)Enums.Stone.BISHOP:
 						// Bishop mobility bonus: 0 moves gives -4, 8 to 11 moves give +5, and 12
 						// or more give +18.
 						if( nMoveCnt == 0 )
@@ -185,7 +185,7 @@ public class Eval2_2Mid : EvalutionCalc
 						{
 							Stone attStone = board.GetStone(eval.GetAttWays(n).nDesRow,eval.GetAttWays(n).nDesCols);
 							
-							if( attStone.nType == 1 || attStone.nType == 2 || attStone.nType == 0 )
+							if( attStone.nType == (int)Enums.Stone.QUEEN || attStone.nType == (int)Enums.Stone.ROCK || attStone.nType == (int)Enums.Stone.KING )
 							{
 								srow += 8;
 							}
@@ -194,7 +194,7 @@ public class Eval2_2Mid : EvalutionCalc
 							srow += 20;
 						break;
 						
-					case 4:
+					case (int)Enums.Stone.KNIGHT:
 						if( i >= 2 && i <= 5 && j >= 2  && j <= 5 )
 						{
 							srow += 21;
@@ -203,11 +203,11 @@ public class Eval2_2Mid : EvalutionCalc
 						}
 						break;
 						
-					case 5:
+					case (int)Enums.Stone.PAWN:
 						// An own pawn on row i-1 in the same column costs 12. The m > 0 check
 						// leaves row 0 out.
 						m = i - 1;
-						if( m > 0 && board.GetStone(m, j).IsStone() && board.GetStone(m, j).nType == 5 && board.GetStone(m, j).bYour == bYour ) 
+						if( m > 0 && board.GetStone(m, j).IsStone() && board.GetStone(m, j).nType == (int)Enums.Stone.PAWN && board.GetStone(m, j).bYour == bYour ) 
 							srow -= 12;
 						
 						q = false;
@@ -218,7 +218,7 @@ public class Eval2_2Mid : EvalutionCalc
 								continue;
 							for( n=1; n<6; ++n )
 							{
-								if( board.GetStone(n, k).IsStone() && board.GetStone(n, k).nType == 5 ) 
+								if( board.GetStone(n, k).IsStone() && board.GetStone(n, k).nType == (int)Enums.Stone.PAWN ) 
 								{
 									q = true;
 									break;
@@ -235,7 +235,7 @@ public class Eval2_2Mid : EvalutionCalc
 								if( j == 3 || j == 4 )
 								{
 									srow -= 10;
-									if( board.GetStone(7, j).IsStone() && board.GetStone(7, j).nType == 0 )
+									if( board.GetStone(7, j).IsStone() && board.GetStone(7, j).nType == (int)Enums.Stone.KING )
 										srow -= 1;
 									
 								}
@@ -253,7 +253,7 @@ public class Eval2_2Mid : EvalutionCalc
 								if( j == 3 || j == 4 )
 								{
 									srow -= 10;
-									if( board.GetStone(0, j).IsStone() && board.GetStone(0, j).nType == 0 )
+									if( board.GetStone(0, j).IsStone() && board.GetStone(0, j).nType == (int)Enums.Stone.KING )
 										srow -= 1;
 								}
 							}

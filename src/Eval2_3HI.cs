@@ -52,11 +52,11 @@ public class Eval2_3HI : EvalutionCalc
 					for( m=0; m<eval.nDefCnt; ++m )
 					{
 						stone_nu = board.GetStone(eval.GetDefWays(m).nDesRow, eval.GetDefWays(m).nDesCols);
-						if( stone_nu.nType != 0)
+						if( stone_nu.nType != (int)Enums.Stone.KING)
 							this.evalBoard[eval.GetDefWays(m).nDesRow, eval.GetDefWays(m).nDesCols]--;
 					}
 					
-					if( stone.nType == 5 )
+					if( stone.nType == (int)Enums.Stone.PAWN )
 					{
 						if( !bYour )
 						{
@@ -78,18 +78,18 @@ public class Eval2_3HI : EvalutionCalc
 					for( m=0; m<eval.nDefCnt; ++m )
 					{
 						stone_nu = board.GetStone(eval.GetDefWays(m).nDesRow, eval.GetDefWays(m).nDesCols);
-						if( stone_nu.nType != 0)
+						if( stone_nu.nType != (int)Enums.Stone.KING)
 							this.evalBoard[eval.GetDefWays(m).nDesRow, eval.GetDefWays(m).nDesCols]++;
 					}
 					srow += stone.nScore;
 					switch( stone.nType )
 					{
-					case 0:
+					case (int)Enums.Stone.KING:
 						bool q = false;
 						for( k=0; k<eval.nDefCnt; ++k )
 						{
 							stone_nu = board.GetStone(eval.GetDefWays(k).nDesRow, eval.GetDefWays(k).nDesCols);
-							if( stone_nu.nType == 5 ) 
+							if( stone_nu.nType == (int)Enums.Stone.PAWN ) 
 							{
 								q = true;
 								break;
@@ -105,7 +105,7 @@ public class Eval2_3HI : EvalutionCalc
 							
 							if( bYour == true )
 							{
-								if( stone.nColor == 1 )
+								if( stone.nColor == (int)Enums.Stone.BLACK )
 								{
 									if( j == 2 || j == 6 ) srow+=30;
 								}
@@ -116,7 +116,7 @@ public class Eval2_3HI : EvalutionCalc
 							}
 							else
 							{
-								if( stone.nColor == 1 )
+								if( stone.nColor == (int)Enums.Stone.BLACK )
 								{
 									if( j == 1 || j == 5 ) srow+=30;
 								}
@@ -129,10 +129,10 @@ public class Eval2_3HI : EvalutionCalc
 						break;
 						
 						
-					case 1:
+					case (int)Enums.Stone.QUEEN:
 						break;
 						
-					case 2:
+					case (int)Enums.Stone.ROCK:
 						if( nMoveCnt >= 12 )
 							srow += 20;
 						
@@ -164,7 +164,7 @@ public class Eval2_3HI : EvalutionCalc
 						}
 						break;
 						
-					case 3:
+					case (int)Enums.Stone.BISHOP:
 						if( nMoveCnt == 0 )
 							srow -= 4;
 						else if( nMoveCnt < 12 && nMoveCnt >= 8)
@@ -176,7 +176,7 @@ public class Eval2_3HI : EvalutionCalc
 						{
 							Stone attStone = board.GetStone(eval.GetAttWays(n).nDesRow,eval.GetAttWays(n).nDesCols);
 
-							if( attStone.nType == 1 || attStone.nType == 2 || attStone.nType == 0 )
+							if( attStone.nType == (int)Enums.Stone.QUEEN || attStone.nType == (int)Enums.Stone.ROCK || attStone.nType == (int)Enums.Stone.KING )
 							{
 								srow += 8;
 							}
@@ -185,7 +185,7 @@ public class Eval2_3HI : EvalutionCalc
 							srow += 20;
 						break;
 						
-					case 4:
+					case (int)Enums.Stone.KNIGHT:
 						if( i >= 2 && i <= 5 && j >= 2  && j <= 5 )
 						{
 							srow += 21;
@@ -201,10 +201,10 @@ public class Eval2_3HI : EvalutionCalc
 						}
 						break;
 						
-					case 5:
+					case (int)Enums.Stone.PAWN:
 						m = i - 1;
 						stone_nu = board.GetStone(m, j);
-						if( m > 0 && stone_nu.IsStone() && stone_nu.nType == 5 && stone_nu.bYour == bYour ) 
+						if( m > 0 && stone_nu.IsStone() && stone_nu.nType == (int)Enums.Stone.PAWN && stone_nu.bYour == bYour ) 
 							srow -= 12;
 						
 						q = false;
@@ -215,7 +215,7 @@ public class Eval2_3HI : EvalutionCalc
 							for( n=1; n<6; ++n )
 							{
 								stone_nu = board.GetStone(n, k);
-								if( stone_nu.IsStone() && stone_nu.nType == 5 ) 
+								if( stone_nu.IsStone() && stone_nu.nType == (int)Enums.Stone.PAWN ) 
 								{
 									q = true;
 									break;
@@ -233,7 +233,7 @@ public class Eval2_3HI : EvalutionCalc
 								{
 									srow -= 10;
 									stone_nu =board.GetStone(7, j);
-									if( stone_nu.IsStone() && stone_nu.nType == 0 )
+									if( stone_nu.IsStone() && stone_nu.nType == (int)Enums.Stone.KING )
 										srow -= 1;
 									
 								}
@@ -252,7 +252,7 @@ public class Eval2_3HI : EvalutionCalc
 								{
 									srow -= 10;
 									stone_nu = board.GetStone(0, j);
-									if( stone_nu.IsStone() && stone_nu.nType == 0 )
+									if( stone_nu.IsStone() && stone_nu.nType == (int)Enums.Stone.KING )
 										srow -= 1;
 								}
 							}

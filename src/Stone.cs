@@ -19,16 +19,16 @@ public class Stone{
 	}
 
 	/// <summary>
-	/// Piece value by type. Any type outside 0 to 5 gives 0.
+	/// Piece value by type. Any type outside KING to PAWN gives 0.
 	/// </summary>
 	int GetStoneValue (int type) {
 		switch (type) {
-		case 0:	return 10000;
-		case 1:	return 980;
-		case 2:	return 520;
-		case 3:	return 330;
-		case 4:	return 330;
-		case 5:	return 100;
+		case (int)Enums.Stone.KING:	return 10000;
+		case (int)Enums.Stone.QUEEN:	return 980;
+		case (int)Enums.Stone.ROCK:	return 520;
+		case (int)Enums.Stone.BISHOP:	return 330;
+		case (int)Enums.Stone.KNIGHT:	return 330;
+		case (int)Enums.Stone.PAWN:	return 100;
 		default: return 0;
 		}
 	}
@@ -43,13 +43,13 @@ public class Stone{
 		nColor = color;
 		bYour = your;
 		switch (type) {
-		// nScore matches nValue except for type 0, which scores 50000 against a value of 10000.
-		case 0:	nScore = 50000;	break;
-		case 1:	nScore = 980;	break;
-		case 2:	nScore = 520;	break;
-		case 3:	nScore = 330;	break;
-		case 4:	nScore = 330;	break;
-		case 5:	nScore = 100;	break;
+		// nScore matches nValue except for the king, which scores 50000 against a value of 10000.
+		case (int)Enums.Stone.KING:	nScore = 50000;	break;
+		case (int)Enums.Stone.QUEEN:	nScore = 980;	break;
+		case (int)Enums.Stone.ROCK:	nScore = 520;	break;
+		case (int)Enums.Stone.BISHOP:	nScore = 330;	break;
+		case (int)Enums.Stone.KNIGHT:	nScore = 330;	break;
+		case (int)Enums.Stone.PAWN:	nScore = 100;	break;
 		}
 		nValue = GetStoneValue(type);
 		nStoneIdx = stoneIndex;
