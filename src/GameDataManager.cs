@@ -58,12 +58,12 @@ public class GameDataManager : Singleton<GameDataManager>
 		gameWinCount =  PlayerPrefsX.GetLong("gameWinCount" ) ;
 	}
 	/// <summary>
-	/// Only game type 0 is written; for any other type nothing is saved and an older gibo file is
+	/// Only a SINGLE game is written; for any other type nothing is saved and an older gibo file is
 	/// left in place.
 	/// </summary>
 	public void SaveGibo(List<MoveWay> giboList)
 	{
-		if( gameType == 0 )
+		if( gameType == (int)Enums.GameType.SINGLE )
 		{
 			string fileName = GetFileName( "gibo" );
 			FileStream fStream = new FileStream( fileName, FileMode.Create );

@@ -75,9 +75,9 @@ public class GameScene : MonoBehaviour
     {
         if( Input.GetKeyDown( KeyCode.Escape ) )
         {
-            // gameType 0 is the one-player game; any other value is treated as the two-player
-            // game. Escape toggles the matching menu.
-            if ( dataManager.gameType == 0)
+            // Any gameType other than SINGLE is treated as the two-player game. Escape toggles the
+            // matching menu.
+            if ( dataManager.gameType == (int)Enums.GameType.SINGLE)
             {
                 if (viewMenuSingle.gameObject.activeSelf)
                 {
@@ -114,7 +114,7 @@ public class GameScene : MonoBehaviour
         // Runs after the 0.3 second wait, so that the win and loss labels are set before the board
         // is laid out.
         SetGameLabel();
-        if( dataManager.gameType == 0 )
+        if( dataManager.gameType == (int)Enums.GameType.SINGLE )
         {
             InitSingle();
         }
@@ -140,10 +140,10 @@ public class GameScene : MonoBehaviour
         }
         else
         {
-            // A new single game gives slot 0 and slot 1 different second arguments, so exactly one
-            // of them moves first by GetFirstTurn.
-            playerList[0].Init( 1, 1 );
-            playerList[1].Init( 0, 0 );
+            // A new single game gives slot 0 and slot 1 different colours, so exactly one of them
+            // moves first by GetFirstTurn.
+            playerList[0].Init( (int)Enums.GameType.AI, (int)Enums.Stone.BLACK );
+            playerList[1].Init( (int)Enums.GameType.USER, (int)Enums.Stone.WHITE );
 
             // Saving straight away makes CheckPlayer report an unfinished game even if no move has
             // been made yet.
@@ -152,7 +152,7 @@ public class GameScene : MonoBehaviour
         }
 
         board.InitBoard( playerList[0].StoneColor, playerList[1].StoneColor, false );
-        // The side holding colour 0 moves first; the replay below alternates from that turn, so it
+        // The side holding WHITE moves first; the replay below alternates from that turn, so it
         // must be set before any saved move is applied.
         nGameTurn = GetFirstTurn();
 
@@ -163,36 +163,35 @@ public class GameScene : MonoBehaviour
         {
             // Replays each saved move without animation, repeating the piece counts, the 50-move
             // counter and the turn change that EndTurn makes during play.
-            MoveWay SextonWay = loadList[i];
-            board.FastMoveStone( SextonWay );
+            MoveWay moveWay = loadList[i];
+            board.FastMoveStone( moveWay );
 
             // プロモーションの処理
-            if( loadList[i].nType == 4 )
+            if( moveWay.nType == (int)Enums.Way.PROMOTION )
             {
-                // Move type 4 is handled as a promotion here: the promoted type is added to the
-                // mover's counts and a pawn (type 5 in this call) is removed.
-                board.PromotionStone(SextonWay, SextonWay.nDesRow, SextonWay.nDesCols, SextonWay.promotionStone.nType );
+                // The promoted type is added to the mover's counts and a pawn is removed.
+                board.PromotionStone(moveWay, moveWay.nDesRow, moveWay.nDesCols, moveWay.promotionStone.nType );
 
                 Player player = GetCurPlayer();
-                player.AddOwnStone( SextonWay.promotionStone.nType );
-                player.ReduceOwnStone( 5 );
+                player.AddOwnStone( moveWay.promotionStone.nType );
+                player.ReduceOwnStone( (int)Enums.Stone.PAWN );
             }
 
-            board.SetLastMove( SextonWay.nSrcRow, SextonWay.nDesRow, SextonWay.nDesCols );
-            giboList.Add( SextonWay );
+            board.SetLastMove( moveWay.nSrcRow, moveWay.nDesRow, moveWay.nDesCols );
+            giboList.Add( moveWay );
             // The list is saved again after every replayed move, so the stored record ends up the
             // same as what was loaded.
             dataManager.SaveGibo( giboList );
 
             // 捕獲した駒があった場合、集計処理
-            if( SextonWay.dieStone.IsStone() )
+            if( moveWay.dieStone.IsStone() )
             {
-                GetWaitPlayer().ReduceOwnStone( SextonWay.dieStone.nType );
+                GetWaitPlayer().ReduceOwnStone( moveWay.dieStone.nType );
             }
 
             // ルール50手
-            if( SextonWay.moveStone.nType != (int)Enums.Stone.PAWN
-                && !SextonWay.dieStone.IsStone() )
+            if( moveWay.moveStone.nType != (int)Enums.Stone.PAWN
+                && !moveWay.dieStone.IsStone() )
             {
                 // The counter goes up only for a move that is neither a pawn move nor a capture;
                 // any pawn move or capture sets it back to 0.
@@ -232,8 +231,8 @@ public class GameScene : MonoBehaviour
     public void InitTwoPlay()
     {
         // A two-player game is never saved or restored; it always starts on a fresh board.
-        playerList[0].Init( 0, 1 );
-        playerList[1].Init( 0, 0 );
+        playerList[0].Init( (int)Enums.GameType.USER, (int)Enums.Stone.BLACK );
+        playerList[1].Init( (int)Enums.GameType.USER, (int)Enums.Stone.WHITE );
 
         board.InitBoard( playerList[0].StoneColor, playerList[1].StoneColor, false );
         nGameTurn = GetFirstTurn();
@@ -469,7 +468,7 @@ public class GameScene : MonoBehaviour
         // 棋譜をクリア
         giboList.Clear();
 
-        if( dataManager.gameType == 0 )
+        if( dataManager.gameType == (int)Enums.GameType.SINGLE )
         {
             // 最後に人であるプレイヤーを探します。
             Player player = GetCurPlayer();
@@ -477,13 +476,13 @@ public class GameScene : MonoBehaviour
             // next game: a human on turn gives the computer the first move.
             if ( player.PlayerType == (int)Enums.GameType.USER )
             {
-                playerList[0].Init( 1, 0 );
-                playerList[1].Init( 0, 1 );
+                playerList[0].Init( (int)Enums.GameType.AI, (int)Enums.Stone.WHITE );
+                playerList[1].Init( (int)Enums.GameType.USER, (int)Enums.Stone.BLACK );
             }
             else
             {
-                playerList[0].Init( 1, 1 );
-                playerList[1].Init( 0, 0 );
+                playerList[0].Init( (int)Enums.GameType.AI, (int)Enums.Stone.BLACK );
+                playerList[1].Init( (int)Enums.GameType.USER, (int)Enums.Stone.WHITE );
             }
 
             dataManager.SavePlayer( 0, playerList[0] );
@@ -491,8 +490,8 @@ public class GameScene : MonoBehaviour
         }
         else
         {
-            playerList[0].Init( 0, 1 );
-            playerList[1].Init( 0, 0 );
+            playerList[0].Init( (int)Enums.GameType.USER, (int)Enums.Stone.BLACK );
+            playerList[1].Init( (int)Enums.GameType.USER, (int)Enums.Stone.WHITE );
         }
 
         // The third argument is true only on a restart; the first setup in InitSingle and
@@ -528,12 +527,12 @@ public class GameScene : MonoBehaviour
     {
         for( int i = 0; i < playerList.Length; i++ )
         {
-            if( playerList[i].StoneColor == 0 )
+            if( playerList[i].StoneColor == (int)Enums.Stone.WHITE )
             {
                 return i;
             }
         }
-        // Falls back to slot 0 if neither player holds colour 0.
+        // Falls back to slot 0 if neither player holds WHITE.
         return 0;
     }
 
@@ -630,7 +629,7 @@ public class GameScene : MonoBehaviour
     {
         AudioManager.Instance.PlaySound( AudioManager.SND_CLICK );
 
-        if( dataManager.gameType == 0 )
+        if( dataManager.gameType == (int)Enums.GameType.SINGLE )
         {
             viewMenuSingle.AddView();
         }
@@ -692,7 +691,7 @@ public class GameScene : MonoBehaviour
                 // The side to move after a checkmate is the winner, since the turn was not
                 // switched after the mating move.
                 Player player = GetCurPlayer();
-                if( dataManager.gameType == 0 )
+                if( dataManager.gameType == (int)Enums.GameType.SINGLE )
                 {
                     if( player.PlayerType == (int)Enums.GameType.USER )
                     {
@@ -705,9 +704,8 @@ public class GameScene : MonoBehaviour
                 }
                 else
                 {
-                    // Compares StoneColor with a player-type constant to pick which player label
-                    // wins in a two-player game.
-                    if(player.StoneColor == (int)Enums.GameType.USER)
+                    // The side holding WHITE is Player1 in a two-player game.
+                    if(player.StoneColor == (int)Enums.Stone.WHITE)
                     {
                         viewResult.AddView( Enums.EventResult.EVENT_WINPLAYER1 );
                     }
@@ -722,7 +720,7 @@ public class GameScene : MonoBehaviour
             // ゲームメニューから終了する場合
             case Enums.EventResult.EVENT_GAMEMENU:
                 // 一人で遊ぶ場合には、集計処理
-                if (dataManager.gameType == 0)
+                if (dataManager.gameType == (int)Enums.GameType.SINGLE)
                 {
                     // Leaving a single game through the menu counts it as played but not won, and
                     // removes the saved game so it cannot be resumed.

@@ -69,8 +69,8 @@ public class GiboScene : GameScene
         // 0.3秒待機
         yield return new WaitForSeconds( 0.3f );
         
-        playerList[0].Init( 0, 1 );
-        playerList[1].Init( 0, 0 );
+        playerList[0].Init( (int)Enums.GameType.USER, (int)Enums.Stone.BLACK );
+        playerList[1].Init( (int)Enums.GameType.USER, (int)Enums.Stone.WHITE );
 
         board.InitBoard( playerList[0].StoneColor, playerList[1].StoneColor, false );
         nGameTurn = GetFirstTurn();
@@ -292,7 +292,7 @@ public class GiboScene : GameScene
                 }
                 else
                 {
-                    if( dataManager.gameType == 0 )
+                    if( dataManager.gameType == (int)Enums.GameType.SINGLE )
                     {
                         if( player.PlayerType == (int)Enums.GameType.USER )
                         {
@@ -305,7 +305,7 @@ public class GiboScene : GameScene
                     }
                     else
                     {
-                        if(player.StoneColor == (int)Enums.GameType.USER)
+                        if(player.StoneColor == (int)Enums.Stone.WHITE)
                         {
                             viewResult.AddView( Enums.EventResult.EVENT_WINPLAYER1 );
                         }

@@ -58,7 +58,7 @@ public class MainMenuScene : MonoBehaviour
     {
         // Must be set before the scene loads, because GameScene reads gameType in Start and
         // StartGame.
-        GameDataManager.Instance.gameType = 0;
+        GameDataManager.Instance.gameType = (int)Enums.GameType.SINGLE;
         AudioManager.Instance.PlaySound( AudioManager.SND_CLICK );
 
         // 続きのゲームがある場合
@@ -75,7 +75,7 @@ public class MainMenuScene : MonoBehaviour
 
     public void OnClickTwoPlay()
     {
-        GameDataManager.Instance.gameType = 1;
+        GameDataManager.Instance.gameType = (int)Enums.GameType.TWOPLAY;
         AudioManager.Instance.PlaySound( AudioManager.SND_CLICK );
         GameManager.Instance.RunSceneWithID( GameManager.SceneTypes.kGameScene );
     }

@@ -35,9 +35,9 @@ public class StoneSprite : MonoBehaviour {
 		spShadow.spriteName = "Shadow" + type;
 		spShadow.MakePixelPerfect();
 
-		// The piece is turned 180 degrees only for color 1, and only when gameType is 1 and
+		// The piece is turned 180 degrees only for BLACK, and only when gameType is TWOPLAY and
 		// gameStone is 3.
-		if(Singleton<GameDataManager>.Instance.gameType == 1 && Singleton<GameDataManager>.Instance.gameStone == 3 && color == 1){
+		if(Singleton<GameDataManager>.Instance.gameType == (int)Enums.GameType.TWOPLAY && Singleton<GameDataManager>.Instance.gameStone == 3 && color == (int)Enums.Stone.BLACK){
 			transform.gameObject.transform.eulerAngles = new Vector3(0f, 0f, 180f);
 		}
 
@@ -54,7 +54,7 @@ public class StoneSprite : MonoBehaviour {
 		spShadow.spriteName = "Shadow" + type;
 		spShadow.MakePixelPerfect();
 		btnStone.normalSprite = spStone.spriteName;
-		if(Singleton<GameDataManager>.Instance.gameType == 1 && Singleton<GameDataManager>.Instance.gameStone == 3 && color == 1){
+		if(Singleton<GameDataManager>.Instance.gameType == (int)Enums.GameType.TWOPLAY && Singleton<GameDataManager>.Instance.gameStone == 3 && color == (int)Enums.Stone.BLACK){
 			transform.gameObject.transform.eulerAngles = new Vector3(0f, 0f, 180f);
 		}
 	}
