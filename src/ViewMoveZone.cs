@@ -62,7 +62,7 @@ public class ViewMoveZone : MonoBehaviour
 
                 // Touch sprites go under this object and animation sprites under viewMoveAni, so
                 // the two layers can be shown and hidden separately.
-                GameObject touchSpriteObject = NGUITools.AddChild(gameObject, pfTouchSprite) as GameObject;
+                GameObject touchSpriteObject = NGUITools.AddChild(gameObject, pfTouchSprite);
                 touchSpriteObject.transform.position = spZoneList[index].transform.position;
                 touchSpriteObject.name = "touchSprite" + index;
 
@@ -73,7 +73,7 @@ public class ViewMoveZone : MonoBehaviour
                 // relies on to look sprites up by board index.
                 touchSpriteList.Add(touchScript);
 
-                GameObject animeSpriteObject = NGUITools.AddChild(viewMoveAni, pfAniSprite) as GameObject;
+                GameObject animeSpriteObject = NGUITools.AddChild(viewMoveAni, pfAniSprite);
                 animeSpriteObject.transform.position = spZoneList[index].transform.position;
                 animeSpriteObject.name = "aniSprite" + index;
 

@@ -163,7 +163,7 @@ public class ViewRecord : View {
 
         for(int i = startIndex; i < endIndex; i++)
         {
-            GameObject item = NGUITools.AddChild(grid.gameObject, pfItem) as GameObject;
+            GameObject item = NGUITools.AddChild(grid.gameObject, pfItem);
 
             ItemRecord recordItem = item.GetComponent<ItemRecord>();
 
