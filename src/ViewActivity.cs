@@ -10,7 +10,7 @@ public class ViewActivity : Singleton<ViewActivity> {
 	/// </summary>
 	public static ViewActivity SharedViewActivity {
 		get {
-			return InstanceResouces("ViewActivity") as ViewActivity ;
+			return InstanceResouces("ViewActivity") ;
 		}
 	}
 	public void AddView() {
